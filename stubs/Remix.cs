@@ -39,7 +39,6 @@ public class ConfigurableInfo
 public abstract class ConfigurableBase
 {
     public string key;
-    public ConfigurableInfo info;
 
     public abstract object BoxedValue { get; }
 }
@@ -51,7 +50,6 @@ public class Configurable<T> : ConfigurableBase
     public Configurable(string key, T defaultValue, ConfigurableInfo info)
     {
         this.key = key;
-        this.info = info;
         Value = defaultValue;
     }
 
@@ -84,13 +82,11 @@ namespace Menu.Remix.MixedUI
 {
     public class OpTab
     {
-        public OptionInterface owner;
         public string name;
         public List<UIelement> items = new List<UIelement>();
 
         public OpTab(OptionInterface owner, string name)
         {
-            this.owner = owner;
             this.name = name;
         }
 
