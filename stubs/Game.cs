@@ -223,15 +223,8 @@ namespace Noise
 {
     public struct InGameNoise
     {
-        public Vector2 pos;
-        public float strength;
-        public PhysicalObject sourceObject;
-
         public InGameNoise(Vector2 pos, float strength, PhysicalObject sourceObject, float interesting)
         {
-            this.pos = pos;
-            this.strength = strength;
-            this.sourceObject = sourceObject;
         }
     }
 }
