@@ -37,14 +37,16 @@ namespace HPBarExample
 
             Console.WriteLine("4. A slugcat with 3 food pips is put in a room");
             var game = new RainWorldGame();
-            var world = new World();
-            new Room(game, world);
+            var world = new World(game);
+            var room = new Room(game, world);
             var slugcat = new Player(new AbstractCreature(world, new CreatureTemplate(), new WorldCoordinate(0, 5, 5, -1), game.GetNewID()), world);
+            room.AddObject(slugcat);
             slugcat.playerState.foodInStomach = 3;
             Console.WriteLine($"   body weight factor {slugcat.slugcatStats.bodyWeightFac}, Red's illness: {slugcat.redsIllness != null}, spear-on-back slot: {slugcat.spearOnBack != null}");
 
             Console.WriteLine("5. A lizard grabs it, and it presses a new key in each frame until it is free");
             var lizard = new Creature(new AbstractCreature(world, new CreatureTemplate(), new WorldCoordinate(0, 6, 5, -1), game.GetNewID()), world);
+            room.AddObject(lizard);
             lizard.Grab(slugcat, 0);
             int frames = 0;
             while (slugcat.grabbedBy.Count > 0 && frames < 100)

@@ -41,11 +41,12 @@ public class AbstractPhysicalObject
 
     public Room Room => world.rooms[pos.room];
 
+    // Realizes the object and puts it into the room its coordinate names.
     public void RealizeInRoom()
     {
         if (type == AbstractObjectType.DartMaggot)
         {
-            new DartMaggot(this);
+            Room.AddObject(new DartMaggot(this));
         }
     }
 
@@ -81,13 +82,12 @@ public class PhysicalObject : UpdatableAndDeletable
     public GraphicsModule graphicsModule = new GraphicsModule();
     public float gravity = 0.9f;
 
-    // Realizes the abstract object and puts it into the room its coordinate names.
+    // Realizes the abstract object; as in the game, it has no room until the room adds it.
     public PhysicalObject(AbstractPhysicalObject abstractPhysicalObject, int chunks = 1)
     {
         this.abstractPhysicalObject = abstractPhysicalObject;
         abstractPhysicalObject.realizedObject = this;
         bodyChunks = Enumerable.Range(0, chunks).Select(i => new BodyChunk(this)).ToArray();
-        abstractPhysicalObject.Room.AddObject(this);
     }
 
     public BodyChunk firstChunk => bodyChunks[0];

@@ -104,7 +104,13 @@ public struct WorldCoordinate
 
 public class World
 {
+    public RainWorldGame game;
     public List<Room> rooms = new List<Room>();
+
+    public World(RainWorldGame game)
+    {
+        this.game = game;
+    }
 }
 
 public class Room

@@ -14,7 +14,7 @@ namespace HPBarTests
     {
         protected static readonly hpbar Plugin;
         protected readonly RainWorldGame game = new RainWorldGame();
-        protected readonly World world = new World();
+        protected readonly World world;
         protected readonly Room room;
 
         static Host()
@@ -24,6 +24,7 @@ namespace HPBarTests
 
         protected Host()
         {
+            world = new World(game);
             room = new Room(game, world);
             new HP_Config(); // each test starts from the options' defaults
             Input.SetKeys();
@@ -37,6 +38,7 @@ namespace HPBarTests
         protected Player Slugcat(int food)
         {
             var slugcat = new Player(Spawn(), world);
+            room.AddObject(slugcat);
             slugcat.playerState.foodInStomach = food;
             return slugcat;
         }
@@ -44,6 +46,7 @@ namespace HPBarTests
         protected Creature Lizard(float x)
         {
             var lizard = new Creature(Spawn(), world);
+            room.AddObject(lizard);
             lizard.mainBodyChunk.pos = new Vector2(x, 0f);
             return lizard;
         }

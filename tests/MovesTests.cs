@@ -205,6 +205,7 @@ namespace HPBarTests
             Weapon Spear(float x)
             {
                 var spear = new Weapon(new AbstractPhysicalObject(world, AbstractPhysicalObject.AbstractObjectType.Spear, null, new WorldCoordinate(0, 0, 0, -1), game.GetNewID()));
+                room.AddObject(spear);
                 spear.mode = Weapon.Mode.Thrown;
                 spear.firstChunk.pos = new Vector2(x, 0f);
                 return spear;

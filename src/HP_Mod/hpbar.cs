@@ -515,7 +515,7 @@ namespace HPBarMod
             self.pyroJumpped = false;
 
             self.spearOnBack = new Player.SpearOnBack(self);
-            EntityID ID = self.room.game.GetNewID();
+            EntityID ID = world.game.GetNewID();
             float PearlTimer = UnityEngine.Random.Range(0f, 10f);
         }
 
