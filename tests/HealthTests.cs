@@ -104,11 +104,13 @@ namespace HPBarTests
         [Fact]
         public void WithoutFoodHurtBuildsByHalfTheDamageAndKillsAtOne()
         {
-            Hit(Slugcat(2), Creature.DamageType.Stab, 1f); // a hit that spends food sets the plug-in's hurt back to 0
             Player slugcat = Slugcat(0);
+            Player other = Slugcat(0);
             Creature lizard = Lizard(20f);
             Hit(slugcat, Creature.DamageType.Stab, 1f, lizard);
+            Hit(other, Creature.DamageType.Stab, 1f); // each slugcat's hurt is its own
             Assert.False(slugcat.dead);
+            Assert.False(other.dead);
             Hit(slugcat, Creature.DamageType.Stab, 1f, lizard);
             Assert.True(slugcat.dead);
             Assert.Same(lizard.abstractCreature, slugcat.killTag);

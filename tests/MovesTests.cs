@@ -55,8 +55,10 @@ namespace HPBarTests
         public void AChargedSpitShootsADartMaggotAtTheMouse()
         {
             Player slugcat = Slugcat(3);
+            Player other = Slugcat(3);
             Input.mousePosition = new Vector2(0f, 100f); // straight above the slugcat, with the camera at 0, 0
             Frames(slugcat, 300);
+            Frames(other, 1, "r"); // each slugcat's charge is its own
             Frames(slugcat, 1, "r");
             DartMaggot maggot = Assert.Single(room.updateList.OfType<DartMaggot>());
             Assert.Same(slugcat, maggot.shotBy);
@@ -94,6 +96,7 @@ namespace HPBarTests
             Frames(slugcat, 50);
             Frames(slugcat, 1, "e");
             Assert.Contains(SoundID.Big_Spider_Jump, room.soundsPlayed);
+            Slugcat(3).Collide(lizard, 0, 0); // another slugcat's touch is no bite
             slugcat.Collide(lizard, 0, 0);
             Assert.Equal(12f, slugcat.mainBodyChunk.pos.x);
             Assert.Equal(2f, slugcat.mainBodyChunk.vel.x);
@@ -132,7 +135,7 @@ namespace HPBarTests
         {
             Player slugcat = Slugcat(3);
             slugcat.bodyMode = Player.BodyModeIndex.WallClimb;
-            Frames(slugcat, 26); // resting fills the plug-in's climbing stamina
+            Frames(slugcat, 1);
             Assert.Equal(Player.AnimationIndex.DownOnFours, slugcat.animation);
             slugcat.input[0].y = 1;
             var speeds = new List<float>();

@@ -17,9 +17,18 @@ namespace HPBarMod
     public class hpbar : BaseUnityPlugin
     {
         public HP_Config HPConfig;
-        private int spitcharge;
-        private float biteCharge;
-        private float hurtLevel = 0;
+        private readonly ConditionalWeakTable<Player, PlayerData> playerData = new ConditionalWeakTable<Player, PlayerData>();
+
+        // Each player's own charges, hurt, climbing and struggle: one player's moves and damage leave the others' alone.
+        private class PlayerData
+        {
+            public int spitcharge;
+            public float biteCharge;
+            public float hurtLevel = 0;
+            public int climbDuration = 0;
+            public bool Biting = false;
+            public int struggleLevel = 0;
+        }
 
         public void OnEnable()
         {
@@ -67,7 +76,7 @@ namespace HPBarMod
 
             if (dieScenario && !outOfBounds && !self.slatedForDeletetion && !self.dead && !self.graphicsModule.culled)
             {
-                hurtLevel = 0;
+                playerData.GetOrCreateValue(self).hurtLevel = 0;
                 self.SubtractFood(1);
 
                 if (self.playerState.foodInStomach == 0)
@@ -85,12 +94,10 @@ namespace HPBarMod
             }
         }
 
-        public int climbDuration = 0;
-        private bool Biting = false;
-
         private void PlayerUpdateHook(On.Player.orig_Update orig, Player self, bool eu)
         {
             orig.Invoke(self, eu);
+            PlayerData data = playerData.GetOrCreateValue(self);
 
             UnityEngine.Debug.Log("Update");
 
@@ -100,15 +107,15 @@ namespace HPBarMod
             {
 
                 int structholder = HP_Config.struggle_config.Value;
-                if (struggleLevel < structholder)
+                if (data.struggleLevel < structholder)
                 {
-                    struggleLevel += 1;
+                    data.struggleLevel += 1;
                 }
                 else
                 {
-                    UnityEngine.Debug.Log("Struggle level " + struggleLevel + "/" + structholder);
-                    struggleLevel = 0;
-                    UnityEngine.Debug.Log("Struggle level " + struggleLevel + "/" + structholder);
+                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
+                    data.struggleLevel = 0;
+                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
                     self.grabbedBy[0].grabber.Violence(null, new Vector2?(Custom.DirVec(self.firstChunk.pos, self.grabbedBy[0].grabber.bodyChunks[0].pos) * 5f), self.grabbedBy[0].grabber.bodyChunks[0], null, Creature.DamageType.Electric, 0.2f, 130f * Mathf.Lerp(self.grabbedBy[0].grabber.Template.baseStunResistance, 1f, 0.5f));
                     self.grabbedBy[0].Release();
                 }
@@ -116,7 +123,7 @@ namespace HPBarMod
 
             if (HP_Config.SpitToggle.Value && !self.isSlugpup)
             {
-                if (spitcharge > 299)
+                if (data.spitcharge > 299)
                 {
                     if (Input.GetKey(HP_Config.SpitConfig.Value))
                     {
@@ -125,13 +132,13 @@ namespace HPBarMod
                 }
                 else
                 {
-                    spitcharge++;
+                    data.spitcharge++;
                 }
             }
 
             if (HP_Config.BiteToggle.Value && !self.isSlugpup)
             {
-                if (biteCharge > 49)
+                if (data.biteCharge > 49)
                 {
                     if (Input.GetKey(HP_Config.BiteConfig.Value))
                     {
@@ -140,12 +147,12 @@ namespace HPBarMod
                 }
                 else
                 {
-                    biteCharge++;
+                    data.biteCharge++;
                 }
 
-                if (!Input.GetKey(HP_Config.BiteConfig.Value) && Biting == true)
+                if (!Input.GetKey(HP_Config.BiteConfig.Value) && data.Biting == true)
                 {
-                    Biting = false;
+                    data.Biting = false;
                 }
             }
 
@@ -378,13 +385,12 @@ namespace HPBarMod
             }
         }
 
-        int struggleLevel = 0;
-
         private void Bite(Player self)
         {
-            biteCharge = 0f;
+            PlayerData data = playerData.GetOrCreateValue(self);
+            data.biteCharge = 0f;
 
-            Biting = true;
+            data.Biting = true;
 
             self.room.PlaySound(SoundID.Big_Spider_Jump, self.mainBodyChunk, false, 0.5f, 1f);
         }
@@ -403,7 +409,7 @@ namespace HPBarMod
 
             self.mainBodyChunk.vel += Dir * 5f;
 
-            spitcharge = 0;
+            playerData.GetOrCreateValue(self).spitcharge = 0;
 
             var maggot = new AbstractPhysicalObject(self.room.world, AbstractPhysicalObject.AbstractObjectType.DartMaggot, null, self.abstractCreature.pos, self.room.game.GetNewID());
             maggot.RealizeInRoom();
@@ -424,6 +430,7 @@ namespace HPBarMod
         {
             if (self is Player && (!self.dead))
             {
+                PlayerData data = playerData.GetOrCreateValue(self as Player);
                 if (directionAndMomentum != null)
                 {
                     if (hitChunk != null)
@@ -462,7 +469,7 @@ namespace HPBarMod
                 {
                     if ((self as Player).playerState.foodInStomach > 0)
                     {
-                        hurtLevel = 0;
+                        data.hurtLevel = 0;
                         (self as Player).SubtractFood(HP_Config.damage_config.Value);
                         (self as Player).airInLungs = 1f;
 
@@ -483,8 +490,8 @@ namespace HPBarMod
                     }
                     else
                     {
-                        hurtLevel += effectiveDamage;
-                        if (hurtLevel >= 1f)
+                        data.hurtLevel += effectiveDamage;
+                        if (data.hurtLevel >= 1f)
                         {
                             if (source != null && source.owner is Creature)
                             {
@@ -521,11 +528,12 @@ namespace HPBarMod
 
         private void PlayerCollideHook(On.Player.orig_Collide orig, Player self, PhysicalObject otherObject, int myChunk, int otherChunk)
         {
-            if (Biting)
+            PlayerData data = playerData.GetOrCreateValue(self);
+            if (data.Biting)
             {
                 if (otherObject is Creature)
                 {
-                    if (Biting == true)
+                    if (data.Biting == true)
                     {
                         if (!(otherObject as Creature).dead)
                         {
@@ -547,7 +555,7 @@ namespace HPBarMod
                                 self.room.AddObject((UpdatableAndDeletable)new Spark(self.bodyChunks[0].pos, Custom.RNV() * Mathf.Lerp(4f, 14f, Random.value), new Color(0.7f, 0.7f, 1f), (LizardGraphics)null, 8, 14));
                             }
                         }
-                        Biting = false;
+                        data.Biting = false;
                     }
                 }
             }
@@ -557,24 +565,25 @@ namespace HPBarMod
 
         private void WallClimbUpdate(Player self)
         {
+            PlayerData data = playerData.GetOrCreateValue(self);
             if (self.bodyMode == Player.BodyModeIndex.WallClimb)
             {
                 self.animation = Player.AnimationIndex.DownOnFours;
-                if (climbDuration < 25)//how long you can climb for, in 1/40 of a second
+                if (data.climbDuration < 25)//how long you can climb for, in 1/40 of a second
                 {
                     if (self.input[0].y > 0) //move up
                     {
-                        climbDuration += 1;
-                        self.mainBodyChunk.vel.y = Mathf.Lerp(7 * self.input[0].y, -1f, 0.04f * climbDuration);
+                        data.climbDuration += 1;
+                        self.mainBodyChunk.vel.y = Mathf.Lerp(7 * self.input[0].y, -1f, 0.04f * data.climbDuration);
                     }
                     else //stop moving and regained "stamina"
                     {
-                        climbDuration = Mathf.Clamp(climbDuration - 1, 0, 10);
+                        data.climbDuration = Mathf.Clamp(data.climbDuration - 1, 0, 10);
                     }
                 }
                 else //cooldown before you can climb again
                 {
-                    climbDuration = 0;
+                    data.climbDuration = 0;
                     self.mainBodyChunk.vel.y = 0f;
                 }
             }
