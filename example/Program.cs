@@ -38,7 +38,7 @@ namespace HPBarExample
             Console.WriteLine("4. A slugcat with 3 food pips is put in a room");
             var game = new RainWorldGame();
             var world = new World(game);
-            var room = new Room(game, world);
+            var room = new Room(world);
             var slugcat = new Player(new AbstractCreature(world, new CreatureTemplate(), new WorldCoordinate(0, 5, 5, -1), game.GetNewID()), world);
             room.AddObject(slugcat);
             slugcat.playerState.foodInStomach = 3;

@@ -127,10 +127,10 @@ public class Room
     public List<Noise.InGameNoise> noises = new List<Noise.InGameNoise>();
     public SocialEventRecognizer socialEventRecognizer = new SocialEventRecognizer();
 
-    // A room of the world: its coordinates name it by its index in world.rooms.
-    public Room(RainWorldGame game, World world)
+    // A room of the world, in the world's game: its coordinates name it by its index in world.rooms.
+    public Room(World world)
     {
-        this.game = game;
+        game = world.game;
         this.world = world;
         world.rooms.Add(this);
     }

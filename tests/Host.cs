@@ -25,7 +25,7 @@ namespace HPBarTests
         protected Host()
         {
             world = new World(game);
-            room = new Room(game, world);
+            room = new Room(world);
             new HP_Config(); // each test starts from the options' defaults
             Input.SetKeys();
         }
