@@ -96,7 +96,7 @@ namespace HPBarMod
 
         private void PlayerUpdateHook(On.Player.orig_Update orig, Player self, bool eu)
         {
-            orig.Invoke(self, eu);
+            orig(self, eu);
             PlayerData data = playerData.GetOrCreateValue(self);
 
             UnityEngine.Debug.Log("Update");
@@ -116,7 +116,7 @@ namespace HPBarMod
                     UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
                     data.struggleLevel = 0;
                     UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
-                    self.grabbedBy[0].grabber.Violence(null, new Vector2?(Custom.DirVec(self.firstChunk.pos, self.grabbedBy[0].grabber.bodyChunks[0].pos) * 5f), self.grabbedBy[0].grabber.bodyChunks[0], null, Creature.DamageType.Electric, 0.2f, 130f * Mathf.Lerp(self.grabbedBy[0].grabber.Template.baseStunResistance, 1f, 0.5f));
+                    self.grabbedBy[0].grabber.Violence(null, Custom.DirVec(self.firstChunk.pos, self.grabbedBy[0].grabber.bodyChunks[0].pos) * 5f, self.grabbedBy[0].grabber.bodyChunks[0], null, Creature.DamageType.Electric, 0.2f, 130f * Mathf.Lerp(self.grabbedBy[0].grabber.Template.baseStunResistance, 1f, 0.5f));
                     self.grabbedBy[0].Release();
                 }
             }
@@ -187,16 +187,16 @@ namespace HPBarMod
                 self.pyroParryCooldown -= 1.0f;
                 if (self.pyroJumpCounter >= jumplmt)
                 {
-                    if ((double)Random.value < 0.25)
-                        self.room.AddObject((UpdatableAndDeletable)new Explosion.ExplosionSmoke(self.mainBodyChunk.pos, Custom.RNV() * 2f * Random.value, 1f));
-                    if ((double)Random.value < 0.5)
-                        self.room.AddObject((UpdatableAndDeletable)new Spark(self.mainBodyChunk.pos, Custom.RNV(), Color.white, (LizardGraphics)null, 4, 8));
+                    if (Random.value < 0.25)
+                        self.room.AddObject(new Explosion.ExplosionSmoke(self.mainBodyChunk.pos, Custom.RNV() * 2f * Random.value, 1f));
+                    if (Random.value < 0.5)
+                        self.room.AddObject(new Spark(self.mainBodyChunk.pos, Custom.RNV(), Color.white, null, 4, 8));
                 }
 
                 if (Parry
                     && !self.pyroJumpped
                     && self.canJump <= 0
-                    && !wantobite && (self.input[0].y >= 0 || (self.input[0].y < 0 && (self.bodyMode == Player.BodyModeIndex.ZeroG || (double)self.gravity <= 0.1f))) && (self.Consious
+                    && !wantobite && (self.input[0].y >= 0 || (self.input[0].y < 0 && (self.bodyMode == Player.BodyModeIndex.ZeroG || self.gravity <= 0.1f))) && (self.Consious
                     && self.bodyMode != Player.BodyModeIndex.Crawl
                     && self.bodyMode != Player.BodyModeIndex.CorridorClimb
                     && self.bodyMode != Player.BodyModeIndex.ClimbIntoShortCut
@@ -213,18 +213,18 @@ namespace HPBarMod
                     self.pyroJumpDropLock = 40;
                     Vector2 pos = self.firstChunk.pos;
                     for (int index = 0; index < 8; ++index)
-                        self.room.AddObject((UpdatableAndDeletable)new Explosion.ExplosionSmoke(pos, Custom.RNV() * 3f * Random.value, 1f));
-                    self.room.AddObject((UpdatableAndDeletable)new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
+                        self.room.AddObject(new Explosion.ExplosionSmoke(pos, Custom.RNV() * 3f * Random.value, 1f));
+                    self.room.AddObject(new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
                     for (int index1 = 0; index1 < 10; ++index1)
                     {
                         Vector2 vector2 = Custom.RNV();
-                        self.room.AddObject((UpdatableAndDeletable)new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 15f, Random.value), Color.white, (LizardGraphics)null, 4, 18));
+                        self.room.AddObject(new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 15f, Random.value), Color.white, null, 4, 18));
                     }
                     self.room.PlaySound(SoundID.Fire_Spear_Explode, pos, 0.2f + Random.value * 0.2f, 0.5f + Random.value * 1f);
-                    self.room.InGameNoise(new Noise.InGameNoise(pos, 8000f, (PhysicalObject)self, 1f));
+                    self.room.InGameNoise(new Noise.InGameNoise(pos, 8000f, self, 1f));
 
                     int maxJumps = Mathf.Max(1, 7);
-                    if (self.bodyMode == Player.BodyModeIndex.ZeroG || self.room.gravity == 0.0f || (double)self.gravity == 0.0)
+                    if (self.bodyMode == Player.BodyModeIndex.ZeroG || self.room.gravity == 0.0f || self.gravity == 0.0f)
                     {
                         float num43 = self.input[0].x;
                         float num46 = self.input[0].y;
@@ -289,7 +289,7 @@ namespace HPBarMod
                         self.PyroDeath();
                     }
                 }
-                else if (Parry && !self.submerged && !wantobite && self.input[0].y < 0 && self.Consious && (double)self.pyroParryCooldown <= 0.0)
+                else if (Parry && !self.submerged && !wantobite && self.input[0].y < 0 && self.Consious && self.pyroParryCooldown <= 0.0f)
                 {
                     if (self.canJump <= 0)
                     {
@@ -309,16 +309,16 @@ namespace HPBarMod
 
                     Vector2 pos = self.firstChunk.pos;
                     for (int index = 0; index < 8; ++index)
-                        self.room.AddObject((UpdatableAndDeletable)new Explosion.ExplosionSmoke(pos, Custom.RNV() * 5f * Random.value, 1f));
-                    self.room.AddObject((UpdatableAndDeletable)new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
+                        self.room.AddObject(new Explosion.ExplosionSmoke(pos, Custom.RNV() * 5f * Random.value, 1f));
+                    self.room.AddObject(new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
                     for (int index1 = 0; index1 < 10; ++index1)
                     {
                         Vector2 vector2 = Custom.RNV();
-                        self.room.AddObject((UpdatableAndDeletable)new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 30f, Random.value), Color.white, (LizardGraphics)null, 4, 18));
+                        self.room.AddObject(new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 30f, Random.value), Color.white, null, 4, 18));
                     }
-                    self.room.AddObject((UpdatableAndDeletable)new ShockWave(pos, 200f, 0.2f, 6, false));
+                    self.room.AddObject(new ShockWave(pos, 200f, 0.2f, 6, false));
                     self.room.PlaySound(SoundID.Fire_Spear_Explode, pos, 0.3f + Random.value * 0.3f, 0.5f + Random.value * 2f);
-                    self.room.InGameNoise(new Noise.InGameNoise(pos, 8000f, (PhysicalObject)self, 1f));
+                    self.room.InGameNoise(new Noise.InGameNoise(pos, 8000f, self, 1f));
                     List<Weapon> weaponList = new List<Weapon>();
                     for (int index1 = 0; index1 < self.room.physicalObjects.Length; ++index1)
                     {
@@ -327,16 +327,16 @@ namespace HPBarMod
                             if (self.room.physicalObjects[index1][index2] is Weapon)
                             {
                                 Weapon physObj = self.room.physicalObjects[index1][index2] as Weapon;
-                                if (physObj.mode == Weapon.Mode.Thrown && (double)Custom.Dist(pos, physObj.firstChunk.pos) < 300f)
+                                if (physObj.mode == Weapon.Mode.Thrown && Custom.Dist(pos, physObj.firstChunk.pos) < 300f)
                                     weaponList.Add(physObj);
                             }
                             bool flag = !ModManager.CoopAvailable || Custom.rainWorld.options.friendlyFire || !(self.room.physicalObjects[index1][index2] is Player) || (self.room.physicalObjects[index1][index2] as Player).isNPC;
                             if (self.room.physicalObjects[index1][index2] is Creature && self.room.physicalObjects[index1][index2] != self && flag)
                             {
                                 var otherCreature = self.room.physicalObjects[index1][index2] as Creature;
-                                if ((double)Custom.Dist(pos, otherCreature.firstChunk.pos) < 200.0 && ((double)Custom.Dist(pos, otherCreature.firstChunk.pos) < 60.0 || self.room.VisualContact(self.abstractCreature.pos, otherCreature.abstractCreature.pos)))
+                                if (Custom.Dist(pos, otherCreature.firstChunk.pos) < 200f && (Custom.Dist(pos, otherCreature.firstChunk.pos) < 60f || self.room.VisualContact(self.abstractCreature.pos, otherCreature.abstractCreature.pos)))
                                 {
-                                    self.room.socialEventRecognizer.WeaponAttack((PhysicalObject)null, (Creature)self, otherCreature, true);
+                                    self.room.socialEventRecognizer.WeaponAttack(null, self, otherCreature, true);
                                     otherCreature.SetKillTag(self.abstractCreature);
                                     if (otherCreature is Scavenger)
                                     {
@@ -548,11 +548,11 @@ namespace HPBarMod
 
                             self.room.PlaySound(SoundID.Big_Spider_Slash_Creature, self.firstChunk.pos);
 
-                            (otherObject as Creature).Violence(self.firstChunk, new Vector2?(Custom.DirVec(self.firstChunk.pos, otherObject.bodyChunks[otherChunk].pos) * 5f), otherObject.bodyChunks[otherChunk], null, Creature.DamageType.Bite, 0.5f, 30f);
+                            (otherObject as Creature).Violence(self.firstChunk, Custom.DirVec(self.firstChunk.pos, otherObject.bodyChunks[otherChunk].pos) * 5f, otherObject.bodyChunks[otherChunk], null, Creature.DamageType.Bite, 0.5f, 30f);
 
                             for (int index = 0; index < (int)Mathf.Lerp(4f, 8f, 1f); ++index)
                             {
-                                self.room.AddObject((UpdatableAndDeletable)new Spark(self.bodyChunks[0].pos, Custom.RNV() * Mathf.Lerp(4f, 14f, Random.value), new Color(0.7f, 0.7f, 1f), (LizardGraphics)null, 8, 14));
+                                self.room.AddObject(new Spark(self.bodyChunks[0].pos, Custom.RNV() * Mathf.Lerp(4f, 14f, Random.value), new Color(0.7f, 0.7f, 1f), null, 8, 14));
                             }
                         }
                         data.Biting = false;
