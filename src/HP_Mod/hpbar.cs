@@ -50,19 +50,19 @@ namespace HPBarMod
 
         private void PlayerDieHook(On.Player.orig_Die orig, Player self)
         {
-            float num = -self.bodyChunks[0].restrictInRoomRange + 1f;
+            float outOfBoundsY = -self.bodyChunks[0].restrictInRoomRange + 1f;
             if (self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange)
             {
                 if (self.bodyMode == Player.BodyModeIndex.WallClimb)
                 {
-                    num = Mathf.Max(num, -250f);
+                    outOfBoundsY = Mathf.Max(outOfBoundsY, -250f);
                 }
                 else
                 {
-                    num = Mathf.Max(num, -500f);
+                    outOfBoundsY = Mathf.Max(outOfBoundsY, -500f);
                 }
             }
-            bool outOfBounds = self.bodyChunks[0].pos.y < num
+            bool outOfBounds = self.bodyChunks[0].pos.y < outOfBoundsY
             && !(self.room.water && !self.room.waterInverted
             && self.room.defaultWaterLevel >= -10)
             && !(self.room.game.IsArenaSession
@@ -106,16 +106,16 @@ namespace HPBarMod
             if (Struggle)
             {
 
-                int structholder = HP_Config.struggle_config.Value;
-                if (data.struggleLevel < structholder)
+                int struggleLimit = HP_Config.struggle_config.Value;
+                if (data.struggleLevel < struggleLimit)
                 {
                     data.struggleLevel += 1;
                 }
                 else
                 {
-                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
+                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + struggleLimit);
                     data.struggleLevel = 0;
-                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + structholder);
+                    UnityEngine.Debug.Log("Struggle level " + data.struggleLevel + "/" + struggleLimit);
                     self.grabbedBy[0].grabber.Violence(null, Custom.DirVec(self.firstChunk.pos, self.grabbedBy[0].grabber.bodyChunks[0].pos) * 5f, self.grabbedBy[0].grabber.bodyChunks[0], null, Creature.DamageType.Electric, 0.2f, 130f * Mathf.Lerp(self.grabbedBy[0].grabber.Template.baseStunResistance, 1f, 0.5f));
                     self.grabbedBy[0].Release();
                 }
@@ -217,8 +217,8 @@ namespace HPBarMod
                     self.room.AddObject(new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
                     for (int index1 = 0; index1 < 10; ++index1)
                     {
-                        Vector2 vector2 = Custom.RNV();
-                        self.room.AddObject(new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 15f, Random.value), Color.white, null, 4, 18));
+                        Vector2 direction = Custom.RNV();
+                        self.room.AddObject(new Spark(pos + direction * Random.value * 40f, direction * Mathf.Lerp(4f, 15f, Random.value), Color.white, null, 4, 18));
                     }
                     self.room.PlaySound(SoundID.Fire_Spear_Explode, pos, 0.2f + Random.value * 0.2f, 0.5f + Random.value * 1f);
                     self.room.InGameNoise(new Noise.InGameNoise(pos, 8000f, self, 1f));
@@ -226,17 +226,17 @@ namespace HPBarMod
                     int maxJumps = Mathf.Max(1, 7);
                     if (self.bodyMode == Player.BodyModeIndex.ZeroG || self.room.gravity == 0.0f || self.gravity == 0.0f)
                     {
-                        float num43 = self.input[0].x;
-                        float num46 = self.input[0].y;
-                        while (num43 == 0.0f && num46 == 0.0f)
+                        float jumpX = self.input[0].x;
+                        float jumpY = self.input[0].y;
+                        while (jumpX == 0.0f && jumpY == 0.0f)
                         {
-                            num43 = Random.value <= 0.33 ? 0 : (Random.value <= 0.5 ? 1 : -1);
-                            num46 = Random.value <= 0.33 ? 0 : (Random.value <= 0.5 ? 1 : -1);
+                            jumpX = Random.value <= 0.33 ? 0 : (Random.value <= 0.5 ? 1 : -1);
+                            jumpY = Random.value <= 0.33 ? 0 : (Random.value <= 0.5 ? 1 : -1);
                         }
-                        self.bodyChunks[0].vel.x = 9f * num43;
-                        self.bodyChunks[0].vel.y = 9f * num46;
-                        self.bodyChunks[1].vel.x = 8f * num43;
-                        self.bodyChunks[1].vel.y = 8f * num46;
+                        self.bodyChunks[0].vel.x = 9f * jumpX;
+                        self.bodyChunks[0].vel.y = 9f * jumpY;
+                        self.bodyChunks[1].vel.x = 8f * jumpX;
+                        self.bodyChunks[1].vel.y = 8f * jumpY;
                         self.pyroJumpCooldown = 150f;
                         self.pyroJumpCounter += 1;
                     }
@@ -313,8 +313,8 @@ namespace HPBarMod
                     self.room.AddObject(new Explosion.ExplosionLight(pos, 160f, 1f, 3, Color.white));
                     for (int index1 = 0; index1 < 10; ++index1)
                     {
-                        Vector2 vector2 = Custom.RNV();
-                        self.room.AddObject(new Spark(pos + vector2 * Random.value * 40f, vector2 * Mathf.Lerp(4f, 30f, Random.value), Color.white, null, 4, 18));
+                        Vector2 direction = Custom.RNV();
+                        self.room.AddObject(new Spark(pos + direction * Random.value * 40f, direction * Mathf.Lerp(4f, 30f, Random.value), Color.white, null, 4, 18));
                     }
                     self.room.AddObject(new ShockWave(pos, 200f, 0.2f, 6, false));
                     self.room.PlaySound(SoundID.Fire_Spear_Explode, pos, 0.3f + Random.value * 0.3f, 0.5f + Random.value * 2f);
@@ -330,8 +330,8 @@ namespace HPBarMod
                                 if (physObj.mode == Weapon.Mode.Thrown && Custom.Dist(pos, physObj.firstChunk.pos) < 300f)
                                     weaponList.Add(physObj);
                             }
-                            bool flag = !ModManager.CoopAvailable || Custom.rainWorld.options.friendlyFire || !(self.room.physicalObjects[index1][index2] is Player) || (self.room.physicalObjects[index1][index2] as Player).isNPC;
-                            if (self.room.physicalObjects[index1][index2] is Creature && self.room.physicalObjects[index1][index2] != self && flag)
+                            bool canHit = !ModManager.CoopAvailable || Custom.rainWorld.options.friendlyFire || !(self.room.physicalObjects[index1][index2] is Player) || (self.room.physicalObjects[index1][index2] as Player).isNPC;
+                            if (self.room.physicalObjects[index1][index2] is Creature && self.room.physicalObjects[index1][index2] != self && canHit)
                             {
                                 var otherCreature = self.room.physicalObjects[index1][index2] as Creature;
                                 if (Custom.Dist(pos, otherCreature.firstChunk.pos) < 200f && (Custom.Dist(pos, otherCreature.firstChunk.pos) < 60f || self.room.VisualContact(self.abstractCreature.pos, otherCreature.abstractCreature.pos)))
